@@ -106,6 +106,7 @@ public class BunIconController : MonoBehaviour {
 
 	void SetSpriteColor(Color newColor)
 	{
+		gameObject.transform.Find("SlicedSpritePanel").GetComponent<UISlicedSprite>().color = newColor;
 	}
 
 

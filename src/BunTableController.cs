@@ -226,6 +226,7 @@ public class BunTableController : MonoBehaviour
 	{
 		LoadingController.gameStatus.playStatus = PlayStatus.Waiting;
 		gameLogic.GameSize = curSize;
+		gameLogic.GridPos = GridPos;
 		Debug.Log ("Grid width:" + curSize.gridWidth);
 		normalGridWidth = curSize.gridWidth;
 		normalGridColumnCount = curSize.columns;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CoinDbo
 {
-	public static string KEY_TOTAL_COIN = "total_coin";
+	public static string KEY_TOTAL_COIN = Const.KEY_TOTAL_COIN;
 	public static string KEY_TOOL_DOUBLE = "num_double";
 	public static string KEY_TOOL_STEP = "num_step";
 	public static string KEY_TOOL_BOMB = "num_bomb";

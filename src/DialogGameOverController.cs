@@ -85,7 +85,7 @@ public class DialogGameOverController : MonoBehaviour {
 		
 		iTween.Stop();
 
-		LoadingController.targetSceneName = "mainMenu";
+		LoadingController.targetSceneName = "LevelMain";
 		// The target scene is handed over through a static field, so it must be set before the
 		// loading scene starts.
 		Application.LoadLevel("Loading");		
@@ -93,5 +93,6 @@ public class DialogGameOverController : MonoBehaviour {
 	
 	void OnSubmit()
 	{
+		StartCoroutine(OnSubmitScoreAndQuitGame());
 	}
 }

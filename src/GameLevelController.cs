@@ -378,6 +378,7 @@ public class GameLevelController : MonoBehaviour
         LoadingController.adCount++;
         // A loss awards 5 coins and a stage clear awards 30.
         UserDataController.Instance.AwardCoin(5);
+        RecordScore();
 
     }
 
@@ -439,6 +440,17 @@ public class GameLevelController : MonoBehaviour
         }
         LoadingController.adCount++;
         UserDataController.Instance.AwardCoin(30);
+        RecordScore();
+    }
+
+    /// <summary>
+    /// Puts the finished game's total score and level on the classic leaderboard.
+    /// </summary>
+    private void RecordScore()
+    {
+        SyvolinLocalLeaderboard leaderboard = new SyvolinLocalLeaderboard(Const.FILE_LEADERBOARD_CLASSIC, Const.RECORD_NUM);
+        leaderboard.AddNewRecord(LoadingController.gameStatus.totalScore, LoadingController.gameStatus.currentLevel);
+        leaderboard.SaveDataToFile();
     }
 
     /// <summary>
@@ -583,7 +595,6 @@ public class GameLevelController : MonoBehaviour
     public void OnOverDialogGoto()
     {
         Application.LoadLevelAsync("EasyClixClassic");
-        // OnOverDialogHide sets the Clear status before calling this method.
         LoadingController.gameStatus.currentLevel = LoadingController.gameStatus.currentLevel + 1;
         BunTableController.Instance.gameLogic.KillAllBunForNext();
     }
@@ -593,9 +604,6 @@ public class GameLevelController : MonoBehaviour
         UserDataController.Instance.SaveGameStar();
         SetEnableFrontCamera(false);
 		
-        // The Clear status is what makes EnterGameNextLevel advance the level number.
-        LoadingController.gameStatus.playStatus = PlayStatus.Clear;
-
         OnOverDialogGoto();
     }
 
@@ -610,6 +618,7 @@ public class GameLevelController : MonoBehaviour
         // paramInt holds.
         nowGridIndex = LoadingController.paramInt + 2;
         nowGridIndex = 1;
+        PlayerPrefs.SetString("lastplay", LoadingController.gameStatus.currentLevel.ToString());
         GameSizeItem newSize = gsItems[nowGridIndex];
         LoadingController.gameSize = newSize;
         Debug.Log("Cursize:" + newSize.bunScale);

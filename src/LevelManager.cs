@@ -48,7 +48,7 @@ public class LevelManager : MonoBehaviour {
 	private bool isDefaultScrolled;
 	private bool isNewGameStart, isBackGame;
 	
-	public static int[] subLevelsUnlocked = new int[3];//已经解锁的小关卡
+	public static int[] subLevelsUnlocked = new int[] { 1, 1, 1 };//已经解锁的小关卡
 	public static int[] maxSubLevels = new int[] { 180, 180, 180};//每一个关卡的小关卡的数量
 	public Texture2D[] sublevelIcons;
 	public Texture2D[] pageIcons;
@@ -549,10 +549,10 @@ public class LevelManager : MonoBehaviour {
 			string[] stars = starNumbersString.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 			// starNumbers is rebuilt from storage, one entry per sub-level index.
 			starNumbers.Clear();
+			totalStart = 0;
 			for (int i = 0; i < stars.Length; i++) {
 				int num = int.Parse(stars[i]);
 				starNumbers.Add(num);
-				// totalStart is added to, not reset, so it grows by the stored sum on each call.
 				totalStart += num;
 			}
 		}

@@ -97,9 +97,9 @@ public class MainMenuController : MonoBehaviour
                 mC.transform.position = new Vector3(mPos.x, mPos.y, mPos.z + zPos);
             }
         }
-        if (!XCodeFunctionCaller.SyvolinMe_IsAdInstalled())
+        if (!XCodeFunctionCaller.ElleLia_IsAdInstalled())
         {
-            XCodeFunctionCaller.SyvolinMe_InstallAdBanner();
+            XCodeFunctionCaller.ElleLia_InstallAdBanner();
         }
         // One checkbox drives both settings. Sound is applied second, so the checkbox ends up
         // showing the isMuted state.

@@ -47,6 +47,10 @@ public class SpriteBunFrame : MonoBehaviour
 
     private void Update()
     {
+        if (isJuiceFadeOut)
+        {
+            juiceFadeOut();
+        }
         // The board child is looked up each frame until found, so one added after Start is still
         // picked up. The setup then runs once.
         if (null == myBoard)
@@ -95,7 +99,7 @@ public class SpriteBunFrame : MonoBehaviour
     }
 
     /// <summary>
-    /// Intended to be called once per frame. Alpha drops by elapsed seconds, so a splash fades in
+    /// Called by Update each frame of a fade. Alpha drops by elapsed seconds, so a splash fades in
     /// about one second at any frame rate, for example about 60 calls at 60 fps.
     /// </summary>
     public void juiceFadeOut()

@@ -267,6 +267,7 @@ public class IComparerItemRecord : IComparer<LeaderboardItemRecord>
         }
         else
         {
+            InitMyList();
             CreateNewDataToFile();
         }
         // Returns whether the file existed, not whether it loaded.

@@ -24,7 +24,7 @@ public class UserDataController : MonoBehaviour {
 
     private int gameLevel = 0;
 
-    private int star = 3;
+    private int star = 0;
     private int gameStar = 0;
 
     private ulong gameScore = 0;
@@ -336,18 +336,35 @@ public class UserDataController : MonoBehaviour {
     {
         //创建关卡分数文件并保存星星数
         LevelsData levelsData = new LevelsData(Const.FILE_LEVEL_DATA);
+        levelsData.InitLevelData();
         levelsData.SetNewItem(LoadingController.paramInt,gameLevel, LoadingController.gameStatus.totalScore,star);
         levelsData.SaveDataToFile(string.Empty);
 
         levelsData.GetDataItem(gameLevel);
-        // Overwrites the experience and level keys that levelSave wrote, using this round's score
-        // and the status level.
-        PlayerPrefs.SetString(Const.KEY_SCORE_REMIAN, string.Empty + LoadingController.gameStatus.totalScore.ToString());
-        PlayerPrefs.SetString(Const.KEY_LEVEL, string.Empty + LoadingController.gameStatus.currentLevel);
+        SaveStarData();
     }
 
+    /// <summary>
+    /// Hands the stars kept in LevelsData to the level screen: "Star_Number" holds each level's
+    /// stars, and "Sublevel_Unlocked" opens every level up to the one after the last starred one.
+    /// </summary>
     public void SaveStarData()
     {
+        LevelsData levelsData = new LevelsData(Const.FILE_LEVEL_DATA);
+        levelsData.InitLevelData();
+        string stars = string.Empty;
+        int unlocked = 1;
+        for (int i = 0; i < LevelManager.maxSubLevels[0]; i++)
+        {
+            int levelStar = levelsData.GetDataItem(i).star;
+            stars += levelStar + ",";
+            if (levelStar > 0)
+            {
+                unlocked = i + 2;
+            }
+        }
+        PlayerPrefs.SetString("Star_Number", stars);
+        PlayerPrefs.SetString("Sublevel_Unlocked", string.Empty + unlocked);
     }
 
     public void CheckGameIsLevelCompleted()

@@ -1,0 +1,25 @@
+public enum BunState
+{
+	Born,
+	Yes,
+	Empty,
+	ReBorn,
+	ReBorning,
+	ReBorned,
+	Exchage,
+	Exchanging,
+	Exchaged,
+	ReExchang,
+	Die,
+	Dieing,
+	Died,
+	Fall,
+	Falling,
+	Falled,
+	Gather,
+	Gathering,
+	Gathered,
+	Rebuild,
+	Rebuilding,
+	Rebuilded
+}

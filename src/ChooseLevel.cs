@@ -1,0 +1,5 @@
+public enum ChooseLevel
+{
+	Null,
+	SubLevel
+}

@@ -1,0 +1,9 @@
+public enum PlayStatus
+{
+	Loading,
+	Waiting,
+	Play,
+	Pause,
+	Clear,
+	Die
+}

@@ -1,0 +1,82 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The way into a game and back: main menu, level screen, shop, pause and leaderboard.</summary>
+public class StartTests : GameTest
+{
+	[Fact]
+	public void MainMenuStartReachesTheLevelScreenWithLevelOnePlayable()
+	{
+		OpenLevelScreen();
+		Assert.Equal(1, Count("image level_open"));
+		Assert.Equal(19, Count("image level_locked"));
+	}
+
+	[Fact]
+	public void LevelTapAndSureReachTheGameWithTheBombsBought()
+	{
+		PlayerPrefs.SetInt(Const.KEY_TOTAL_COIN, 500);
+		OpenLevelScreen();
+		TapLevel(0, 1, 3, 0);
+		WaitForBoard();
+		Assert.Equal(0, LoadingController.gameStatus.currentLevel);
+		Assert.Equal(100, PlayerPrefs.GetInt(Const.KEY_TOTAL_COIN, 0));
+		SpriteBun[] buns = BunTableController.Instance.gameLogic.BunGrid.Cast<SpriteBun>().Where(b => b != null).ToArray();
+		Assert.Single(buns, b => b.Type == BunType.BombCross);
+		Assert.Single(buns, b => b.Type == BunType.Bomb3H3V);
+		Assert.Equal(0, PlayerPrefs.GetInt(Const.KEY_BOMB_CROSS, -1));
+	}
+
+	[Fact]
+	public void StageClearShowsItsStarsAndUnlocksTheNextLevel()
+	{
+		OpenLevelScreen();
+		TapLevel(0, 0);
+		WaitForBoard();
+		ClearStage();
+		Assert.Equal("star3", Find<UISprite>("LabelStar3").spriteName);
+		Send("GameLevel", "OnStageClearDialogGotoMainMenu");
+		Assert.True(RunUntil(() => Engine.SceneName == "LevelSelect", 1));
+		Engine.Run(0.2f);
+		Assert.Equal(2, Count("image level_open"));
+		Assert.Equal(3, Count("image star "));
+		Assert.Equal("0", PlayerPrefs.GetString("lastplay"));
+	}
+
+	[Fact]
+	public void LevelScreenOpensOnThePageOfTheLastPlayedLevel()
+	{
+		PlayerPrefs.SetString("lastplay", "45");
+		OpenLevelScreen();
+		Engine.Run(2);
+		Assert.Equal(2, LevelManager.currentSubLevelPage);
+		Assert.Equal(LevelManager.startSubLevelLeft - 2 * Screen.width, LevelManager.currentSubLevelLeft, 0);
+	}
+
+	[Fact]
+	public void PauseStopsTheClockAndContinueResumesIt()
+	{
+		StartGame();
+		Send("Button_ShowMenu", "OnClick");
+		float paused = UserDataController.Instance.timeRemain;
+		Engine.Run(1);
+		Assert.Equal(paused, UserDataController.Instance.timeRemain);
+		Assert.Equal(PlayStatus.Pause, LoadingController.gameStatus.playStatus);
+		Send("Button-Continue-CloseX", "OnClick");
+		Engine.Run(1);
+		Assert.Null(GameObject.Find("Panel-PopupMenu"));
+		Assert.InRange(UserDataController.Instance.timeRemain, paused - 1.1f, paused - 0.9f);
+	}
+
+	[Fact]
+	public void LeaderboardShowsTheNowRow()
+	{
+		LoadingController.gameStatus.totalScore = 1234;
+		Engine.LoadScene("OverMenu");
+		Engine.Frame();
+		Transform now = GameObject.Find("RecordList").transform.Find("RecordItem");
+		Assert.Equal("Now", now.Find("Label-Item-No").GetComponent<UILabel>().text);
+		Assert.Equal("1234", now.Find("Label-Item-ScoreLevel").GetComponent<UILabel>().text);
+	}
+}
