@@ -19,7 +19,7 @@ namespace UnityEngine
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
 		public static string SceneName { get; private set; }
-		public static bool HasQuit { get; internal set; }
+		public static bool HasQuit { get; set; }
 		/// <summary>Exceptions thrown by game code; like Unity, the engine logs them and runs on.</summary>
 		public static List<Exception> Errors = new List<Exception>();
 

@@ -114,7 +114,9 @@ public class iTween : MonoBehaviour
 	{
 		switch (kind) {
 		case "move":
-			if (path != null) {
+			if (done) {
+				transform.position = path != null ? path[path.Length - 1] : to;
+			} else if (path != null) {
 				float s = p * (path.Length - 1);
 				int i = Math.Min((int)s, path.Length - 2);
 				transform.position = Vector3.Lerp(path[i], path[i + 1], s - i);
@@ -123,7 +125,7 @@ public class iTween : MonoBehaviour
 			}
 			break;
 		case "scale":
-			transform.localScale = Vector3.Lerp(from, to, p);
+			transform.localScale = done ? to : Vector3.Lerp(from, to, p);
 			break;
 		case "shake":
 			Vector3 jitter = new Vector3(to.x * UnityEngine.Random.Range(-1f, 1f), to.y * UnityEngine.Random.Range(-1f, 1f), to.z * UnityEngine.Random.Range(-1f, 1f));

@@ -60,6 +60,14 @@ public class EffectTests : GameTest
 	}
 
 	[Fact]
+	public void FpsLabelShowsTheFrameRate()
+	{
+		Build(delegate { new GameObject("Fps").AddComponent<UILabel>().gameObject.AddComponent<FpsNGUI>(); });
+		Engine.Run(0.6f);
+		Assert.Equal("60.00", Find<UILabel>("Fps").text);
+	}
+
+	[Fact]
 	public void PreLoadSettingHidesThePanels()
 	{
 		Build(delegate {

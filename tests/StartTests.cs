@@ -14,6 +14,60 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void MainMenuShopBuysBombsAndStartsTheGame()
+	{
+		PlayerPrefs.SetInt(Const.KEY_TOTAL_COIN, 350);
+		Engine.LoadScene("LevelMain");
+		Engine.Frame();
+		foreach (string method in new string[] { "OnOpenShop", "AddBombA", "AddBombB", "AddBombC" }) {
+			Send("MainMenu", method);
+		}
+		Assert.Equal("50", Find<UILabel>("TotalCoin").text);
+		Send("MainMenu", "OnShopBuy");
+		Assert.True(RunUntil(() => Engine.SceneName == "LevelSelect", 1));
+		Assert.Equal(50, PlayerPrefs.GetInt(Const.KEY_TOTAL_COIN, 0));
+		Assert.Equal(1, PlayerPrefs.GetInt(Const.KEY_BOMB_CROSS, 0));
+		Assert.Equal(1, PlayerPrefs.GetInt(Const.KEY_BOMB_XX, 0));
+		Assert.Equal(0, PlayerPrefs.GetInt(Const.KEY_BOMB_3H3V, 0));
+	}
+
+	[Fact]
+	public void MainMenuSwitchesExitDialogAndActivityCallbacks()
+	{
+		Engine.LoadScene("LevelMain");
+		Engine.Frame();
+		AudioSource music = Find<AudioSource>("MainMenu");
+		Assert.True(music.isPlaying);
+		Send("MainMenu", "OnMuteActivate", true);
+		Send("MainMenu", "OnMuteActivate2", true);
+		Assert.False(music.isPlaying);
+		Assert.Equal(0, PlayerPrefs.GetInt("isMutedBg"));
+		Assert.Equal(1, PlayerPrefs.GetInt("isMuted"));
+		Send("MainMenu", "UpdateGoogleLoginButton", "yes");
+		Assert.Equal("index_button_google+gray", Find<UISprite>("Background").spriteName);
+		Assert.False(Find<UIButton>("Button-GooglePlus").isEnabled);
+		Send("MainMenu", "ExitDialogShow");
+		Assert.Null(GameObject.Find("Group-MainButtons"));
+		Send("MainMenu", "DialogOnContinue");
+		Assert.NotNull(GameObject.Find("Group-MainButtons"));
+		Send("MainMenu", "DialogOnExit");
+		Assert.True(Engine.HasQuit);
+	}
+
+	[Fact]
+	public void LevelScreenPagesTakesWallCoinsAndGoesBack()
+	{
+		OpenLevelScreen();
+		Engine.PressKey(KeyCode.RightArrow);
+		Engine.Run(2);
+		Assert.Equal(1, LevelManager.currentSubLevelPage);
+		Send("LevelManager", "GetIntegral", "50");
+		Assert.Equal(50, PlayerPrefs.GetInt(Const.KEY_TOTAL_COIN, 0));
+		ClickGui(GUI.calls.Single(c => c.Contains("back_button")));
+		Assert.True(RunUntil(() => Engine.SceneName == "LevelMain", 1));
+	}
+
+	[Fact]
 	public void LevelTapAndSureReachTheGameWithTheBombsBought()
 	{
 		PlayerPrefs.SetInt(Const.KEY_TOTAL_COIN, 500);
@@ -36,6 +90,12 @@ public class StartTests : GameTest
 		WaitForBoard();
 		ClearStage();
 		Assert.Equal("star3", Find<UISprite>("LabelStar3").spriteName);
+		// 30 for the clear and 20 for the experience level it reached.
+		Assert.Equal(30 + 20, PlayerPrefs.GetInt(Const.KEY_TOTAL_COIN, 0));
+		Assert.Equal("2", PlayerPrefs.GetString(Const.KEY_LEVEL));
+		Assert.Equal(LoadingController.gameStatus.totalScore.ToString(), PlayerPrefs.GetString(Const.KEY_TOP_SCORE));
+		Engine.Run(3.5f);
+		Assert.Equal(Vector3.one, GameObject.Find("StarLabel").transform.localScale);
 		Send("GameLevel", "OnStageClearDialogGotoMainMenu");
 		Assert.True(RunUntil(() => Engine.SceneName == "LevelSelect", 1));
 		Engine.Run(0.2f);
@@ -67,6 +127,20 @@ public class StartTests : GameTest
 		Engine.Run(1);
 		Assert.Null(GameObject.Find("Panel-PopupMenu"));
 		Assert.InRange(UserDataController.Instance.timeRemain, paused - 1.1f, paused - 0.9f);
+	}
+
+	[Fact]
+	public void GameOverAwardsFiveCoinsAndReplayStartsTheLevelAgain()
+	{
+		StartGame();
+		UserDataController.Instance.timeRemain = 0;
+		Assert.True(RunUntil(() => GameObject.Find("Panel-GameOver") != null, 20));
+		Assert.Equal(5, PlayerPrefs.GetInt(Const.KEY_TOTAL_COIN, 0));
+		Send("GameLevel", "OnOverDialogGotoRePlay");
+		Engine.Run(0.1f);
+		WaitForBoard();
+		Assert.Equal(0, LoadingController.gameStatus.currentLevel);
+		Assert.InRange(UserDataController.Instance.timeRemain, 100, 120);
 	}
 
 	[Fact]

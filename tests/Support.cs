@@ -17,6 +17,7 @@ public abstract class GameTest
 		Screen.SetResolution(480, 800, true);
 		UnityEngine.Random.seed = 1;
 		Engine.Errors.Clear();
+		Engine.HasQuit = false;
 		Scenes.Register();
 		LevelManager.subLevelsUnlocked = new int[] { 1, 1, 1 };
 		LoadingController.gameStatus = new GameStatus();
@@ -46,10 +47,16 @@ public abstract class GameTest
 		Type("click " + x + " " + (Screen.height - y));
 		Engine.Frame();
 		foreach (int b in shopButtons) {
-			string[] r = Regex.Matches(GUI.calls.SkipWhile(c => !c.Contains("back_button")).Where(c => c.Contains("trans_button")).ElementAt(b), @"-?\d+").Select(m => m.Value).ToArray();
-			Type("click " + (int.Parse(r[0]) + 5) + " " + (Screen.height - int.Parse(r[1]) - 5));
+			ClickGui(GUI.calls.SkipWhile(c => !c.Contains("back_button")).Where(c => c.Contains("trans_button")).ElementAt(b));
 			Engine.Run(0.1f);
 		}
+	}
+
+	/// <summary>Clicks inside the rectangle of a GUI call of the last frame.</summary>
+	protected static void ClickGui(string call)
+	{
+		string[] r = Regex.Matches(call, @"-?\d+").Select(m => m.Value).ToArray();
+		Type("click " + (int.Parse(r[0]) + 5) + " " + (Screen.height - int.Parse(r[1]) - 5));
 	}
 
 	/// <summary>Runs until the board is filled and settled and the game accepts touches.</summary>
