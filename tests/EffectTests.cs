@@ -5,12 +5,6 @@ using Xunit;
 /// <summary>The small effects and dialogs, each run frame by frame in a scene the test builds.</summary>
 public class EffectTests : GameTest
 {
-	static void Build(System.Action build)
-	{
-		Engine.RegisterScene("Test", build);
-		Engine.LoadScene("Test");
-	}
-
 	[Fact]
 	public void LoadingLoadsTheTargetScene()
 	{

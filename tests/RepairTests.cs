@@ -4,12 +4,6 @@ using Xunit;
 /// <summary>Parts that nothing started and slips that gave wrong results, each through the game's own joins.</summary>
 public class RepairTests : GameTest
 {
-	static void Build(System.Action build)
-	{
-		Engine.RegisterScene("Test", build);
-		Engine.LoadScene("Test");
-	}
-
 	[Fact]
 	public void AFinishedGameAppearsInTheLeaderboard()
 	{

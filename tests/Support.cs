@@ -94,6 +94,13 @@ public abstract class GameTest
 		Engine.Run(0.5f);
 	}
 
+	/// <summary>Builds and loads a scene of the test's own.</summary>
+	protected static void Build(Action build)
+	{
+		Engine.RegisterScene("Test", build);
+		Engine.LoadScene("Test");
+	}
+
 	protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
 	protected static void Send(string name, string method, object arg = null) { GameObject.Find(name).SendMessage(method, arg); }
