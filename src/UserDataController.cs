@@ -127,7 +127,7 @@ public class UserDataController : MonoBehaviour {
                 goBtnMenu.GetComponent<UIButtonPlayAnimation>().enabled = false;
                 // Setting the pause flag first means the end-of-game branch runs only once.
                 BunTableController.Instance.gameIsPause = true;
-                StartCoroutine(BunTableController.Instance.AllBombFire());
+                BunTableController.Instance.StartCoroutine(BunTableController.Instance.AllBombFire());
             }
             labelScoreNumber.text = LoadingController.gameStatus.totalScore.ToString();
         }

@@ -213,5 +213,8 @@ public class BoardTests : GameTest
 		Assert.True(RunUntil(() => GameObject.Find("Panel-StageClear") != null, 10));
 		Assert.True(LoadingController.gameStatus.totalScore >= UserDataController.Instance.GameLevelScore);
 		Assert.Null(GameObject.Find("Panel-GameOver"));
+		Engine.Run(10);
+		// Cleared once: 30 coins, and 20 for the experience level it reached.
+		Assert.Equal(30 + 20, PlayerPrefs.GetInt(Const.KEY_TOTAL_COIN, 0));
 	}
 }
