@@ -198,8 +198,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 		public Quaternion localRotation = Quaternion.identity;
 
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-
 		/// <summary>World position: the parent's world position plus the local one (no rotation or scale composes).</summary>
 		public Vector3 position
 		{
@@ -232,9 +230,6 @@ namespace UnityEngine
 
 		internal Transform Root { get { return parentTransform == null ? this : parentTransform.Root; } }
 		internal string Path { get { return parentTransform == null ? "/" + name : parentTransform.Path + "/" + name; } }
-
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 
 		/// <summary>Finds a child by name or by a "a/b" path, inactive ones too.</summary>
 		public Transform Find(string path)
@@ -297,6 +292,5 @@ namespace UnityEngine
 		}
 
 		public void CancelInvoke(string methodName) { invocations.RemoveAll(i => i.method == methodName); }
-		public void CancelInvoke() { invocations.Clear(); }
 	}
 }

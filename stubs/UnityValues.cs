@@ -65,11 +65,7 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("(x:{0:F0}, y:{1:F0}, w:{2:F0}, h:{3:F0})", x, y, width, height); }
 	}
 
-	public struct Plane
-	{
-		public Vector3 normal;
-		public float distance;
-	}
+	public struct Plane { }
 
 	public static class Mathf
 	{
@@ -119,7 +115,6 @@ namespace UnityEngine
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "fruit-game");
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static int targetFrameRate;
-		public static string loadedLevelName { get { return Engine.SceneName; } }
 		public static void LoadLevel(string name) { Engine.pendingScene = name; }
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
