@@ -87,7 +87,7 @@ public static class Program
 		BunTableController table = BunTableController.Instance;
 		if (table != null && UserDataController.Instance != null) {
 			GameLogic logic = table.gameLogic;
-			for (int r = table.normalGridColumnCount > 0 ? BunTableController.normalGridRowCount - 1 : -1; r >= 0; r--) {
+			for (int r = BunTableController.normalGridRowCount - 1; r >= 0; r--) {
 				string row = "  ";
 				for (int c = 0; c < table.normalGridColumnCount; c++) {
 					SpriteBun bun = logic.BunGrid[c, r];

@@ -16,7 +16,7 @@ namespace UnityEngine
 		internal static AsyncOperation pendingLoad;
 		static bool building;
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
 		public static string SceneName { get; private set; }
 		public static bool HasQuit { get; set; }
@@ -99,7 +99,7 @@ namespace UnityEngine
 				if (m != null && Runs(c)) {
 					foreach (Coroutine r in m.routines.ToArray()) {
 						if (Ready(r)) {
-							Step(m, r);
+							Step(r);
 						}
 					}
 					m.routines.RemoveAll(r => r.Done);
@@ -144,7 +144,7 @@ namespace UnityEngine
 			return (op == null || op.isDone) && (other == null || other.Done);
 		}
 
-		internal static void Step(MonoBehaviour m, Coroutine r)
+		internal static void Step(Coroutine r)
 		{
 			r.lastFrame = Time.frameCount;
 			try {
@@ -177,7 +177,7 @@ namespace UnityEngine
 
 		static MethodInfo Find(Type type, string name, bool withArgument)
 		{
-			string key = type.FullName + ":" + name + ":" + withArgument;
+			var key = (type, name, withArgument);
 			MethodInfo found;
 			if (!methods.TryGetValue(key, out found)) {
 				for (Type t = type; t != null && found == null; t = t.BaseType) {

@@ -275,7 +275,7 @@ namespace UnityEngine
 			Coroutine c = new Coroutine();
 			c.stack.Push(routine);
 			routines.Add(c);
-			Engine.Step(this, c);
+			Engine.Step(c);
 			return c;
 		}
 
