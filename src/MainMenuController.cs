@@ -42,7 +42,7 @@ public class MainMenuController : MonoBehaviour
         float myFov = 60f;
         float zPos = 0f;
         // A value of 1 means music plays: OnMuteActivate stores 0 when muted. With no saved value
-        // this pauses, but the checkbox block below then reads 0 and plays, storing 1.
+        // this pauses, but the checkbox block below counts it as playing, plays and stores 1.
         if (PlayerPrefs.GetInt("isMutedBg") == 1)
         {
             this.audio.Play();
@@ -109,8 +109,8 @@ public class MainMenuController : MonoBehaviour
             UICheckbox ck = btn.GetComponent<UICheckbox>();
             if (null != ck)
             {
-                int isMutedBg = PlayerPrefs.GetInt("isMutedBg", 0);
-                if (isMutedBg == 0)
+                int isMutedBg = PlayerPrefs.GetInt("isMutedBg", 1);
+                if (isMutedBg == 1)
                 {
                     ck.isChecked = false;
                     OnMuteActivate(false);

@@ -34,13 +34,17 @@ public class StartTests : GameTest
 	[Fact]
 	public void MainMenuSwitchesExitDialogAndActivityCallbacks()
 	{
-		Engine.LoadScene("LevelMain");
-		Engine.Frame();
-		AudioSource music = Find<AudioSource>("MainMenu");
-		Assert.True(music.isPlaying);
+		for (int start = 0; start < 2; start++) {
+			Engine.LoadScene("LevelMain");
+			Engine.Frame();
+			Assert.True(Find<AudioSource>("MainMenu").isPlaying);
+			Assert.Equal(1, PlayerPrefs.GetInt("isMutedBg"));
+		}
 		Send("MainMenu", "OnMuteActivate", true);
 		Send("MainMenu", "OnMuteActivate2", true);
-		Assert.False(music.isPlaying);
+		Engine.LoadScene("LevelMain");
+		Engine.Frame();
+		Assert.False(Find<AudioSource>("MainMenu").isPlaying);
 		Assert.Equal(0, PlayerPrefs.GetInt("isMutedBg"));
 		Assert.Equal(1, PlayerPrefs.GetInt("isMuted"));
 		Send("MainMenu", "UpdateGoogleLoginButton", "yes");
