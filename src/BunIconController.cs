@@ -21,11 +21,10 @@ public class BunIconController : MonoBehaviour {
 
 	void Awake()
 	{
-		
+		isBlinked = false;
 	}
 	// Use this for initialization
 	void Start () {
-		isBlinked = false;
 	}
 	
 	// Update is called once per frame
@@ -51,9 +50,8 @@ public class BunIconController : MonoBehaviour {
 					labelNumber = gameLabel.GetComponent<UILabel>();
 				}
 			}
-			// Blinking starts only on a change to 1 and stops only on a change to 0; a jump from 1
-			// straight to any other nonzero value keeps blinking.
-			if(numberCount != 0 && value == 0)
+			// Blinking starts on a change to 1 and stops on any change away from 1.
+			if(numberCount == 1 && value != 1)
 			{
 				StopBlinkFrame();
 			}

@@ -142,7 +142,7 @@ public class BunTableController : MonoBehaviour
 			this.poolSpriteFrame = new GameObjectPool (this.bunFramePrefab, Const.MAX_COLS_COUNT * Const.MAX_ROWS_COUNT, null, true);
 			this.poolSpriteCorner = new GameObjectPool (this.bunCorner, Const.MAX_COLS_COUNT * Const.MAX_ROWS_COUNT, null, true);
 			this.poolEffectTypeA = new GameObjectPool (this.effectTypeA, 64, null, true);
-			this.poolEffectTypeB = new GameObjectPool (this.effectTypeA, 64, null, true);
+			this.poolEffectTypeB = new GameObjectPool (this.effectType, 64, null, true);
 		}
 	}
 	

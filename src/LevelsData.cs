@@ -49,7 +49,7 @@ public class LevelsData
 	{
 		if(!InitDataWithFileName())
 		{
-			// Seeding runs only when no file existed: 3 models × 180 levels gives 540 items,
+			// Seeding runs only when no readable file existed: 3 models × 180 levels gives 540 items,
 			// model-major, so an item's index is model * 180 + level.
 			for(int i = 0; i < 3; i++)
 			{
@@ -119,13 +119,14 @@ public class LevelsData
 	}
 
 	/// <summary>
-	/// A non-empty fileName updates filePathName, which InitDataWithFileName checks; the write
-	/// itself goes to shortFileName.
+	/// A non-empty fileName becomes this object's file, both for the write and for the check in
+	/// InitDataWithFileName.
 	/// </summary>
 	public bool SaveDataToFile(string fileName = "")
 	{
 		if(string.Empty != fileName)
 		{
+			shortFileName = fileName;
 			filePathName = Application.persistentDataPath + "/" + fileName;
 		}
 		return CreateNewDataToFile();
@@ -133,8 +134,8 @@ public class LevelsData
 	}
 
 	/// <summary>
-	/// Returns whether the file existed before the call. A missing file is written from the current
-	/// list.
+	/// Returns whether a readable file existed before the call. A missing or unreadable file is
+	/// written from the current list.
 	/// </summary>
 	public bool InitDataWithFileName( )
 	{
@@ -145,6 +146,7 @@ public class LevelsData
 		{
 			if(!LoadDataFromFile())
 			{
+				isExist = false;
 				CreateNewDataToFile();
 			}
 		}

@@ -191,6 +191,7 @@ public class IComparerItemRecord : IComparer<LeaderboardItemRecord>
         {
             if (score > MyList[i].UserScore) return i;
         }
+        if (MyList.Count < maxRecordCount) return MyList.Count;
         return  -1;///没进榜
     }
     //给出名次的索引（0开始），返回分数
@@ -198,9 +199,8 @@ public class IComparerItemRecord : IComparer<LeaderboardItemRecord>
     public ulong GetScoreByIndex(int index)//INDEX 从0开始
     {
         ulong s = 0;
-        if (null != MyList && MyList.Count > 0)
+        if (null != MyList && index >= 0 && index < MyList.Count)
         {
-            // Only emptiness is checked, so an index outside 0..Count-1 throws.
             s = MyList[index].UserScore;
             Debug.Log("Score1=" + s);
         }
@@ -216,10 +216,10 @@ public class IComparerItemRecord : IComparer<LeaderboardItemRecord>
     //主动将数据保存起来（如果更改了保存的内容）
     public bool SaveDataToFile(string fileName="")//如果更改了保存的内容，则需要保存
     {
-        // An empty name keeps the path set earlier, but the write always goes to shortFileName,
-        // which this method never changes.
+        // An empty name keeps the file set earlier; another name becomes this board's file.
         if (string.Empty != fileName)//当前使用在外部指定的名字
         {
+            shortFileName = fileName;
             filePathName = Application.persistentDataPath + "/" + fileName;
         }
         return CreateNewDataToFile();

@@ -115,7 +115,7 @@ public class UserDataController : MonoBehaviour {
                     // Clamped to 0 so the next frame takes the else branch and ends the game.
                     timeRemain = 0;
                 }
-                else if (timeRemain <= 10.05 && timeRemain >= 10f)
+                else if (timeRemain <= 10f && timeRemain + Time.deltaTime > 10f)
                 {
                     BunTableController.Instance.PlayTimeAlert();
                 }
@@ -228,9 +228,8 @@ public class UserDataController : MonoBehaviour {
             }
         }
 
-        // The bar's denominator uses currentLevel + 1, while levelSave levels up against
-        // currentLevel * unit.
-        float sliderValue = (float)currentExp / (float)((currentLevel +1) * Const.LEVEL_EXPRIENCE_UNIT);
+        // The bar's denominator is the currentLevel * unit that levelSave levels up against.
+        float sliderValue = (float)currentExp / (float)(currentLevel * Const.LEVEL_EXPRIENCE_UNIT);
         sliderExp.sliderValue = sliderValue;
     }
 
@@ -385,8 +384,9 @@ public class UserDataController : MonoBehaviour {
 
     public void ReStartTimeBar()
     {
-        // Resets to the full time; timeTotal is not reset here.
+        // Resets to the full time and starts the played time again.
         timeRemain = timeFull;
+        timeTotal = 0;
         sliderTimeRemain.sliderValue = timeRemain / timeFull;
     }
 

@@ -46,7 +46,6 @@ public class RepairTests : GameTest
 		});
 		BunIconController controller = Find<BunIconController>("BunIcon_0");
 		UISlicedSprite panel = controller.transform.Find("SlicedSpritePanel").GetComponent<UISlicedSprite>();
-		Engine.Frame();
 		controller.NumberCount = 1;
 		Engine.Run(0.1f);
 		Assert.True(panel.color.g < 0.9f);
@@ -84,6 +83,18 @@ public class RepairTests : GameTest
 		WaitForBoard();
 		Assert.Equal(1, LoadingController.gameStatus.currentLevel);
 		Assert.Equal(1, UserDataController.Instance.CurrentGameLevel);
+	}
+
+	[Fact]
+	public void StarsAfterAReplayCountOnlyTheReplayedTime()
+	{
+		StartGame();
+		Engine.Run(5);
+		BunTableController.Instance.ReplayGame();
+		WaitForBoard();
+		UserDataController.Instance.timeRemain = 3;
+		ClearStage();
+		Assert.Equal(3, UserDataController.Instance.GameStar);
 	}
 
 	[Fact]

@@ -18,6 +18,11 @@ public class StorageTests : GameTest
 		LevelsData.dataItem item = new LevelsData(Const.FILE_LEVEL_DATA).GetDataItem(5);
 		Assert.Equal(1000UL, item.score);
 		Assert.Equal(2, item.star);
+
+		System.IO.File.WriteAllText(Application.persistentDataPath + "/" + Const.FILE_LEVEL_DATA, "Edamaged");
+		LevelsData reseeded = new LevelsData(Const.FILE_LEVEL_DATA);
+		reseeded.InitLevelData();
+		Assert.Equal(540, reseeded.MyList.Count);
 	}
 
 	[Fact]
@@ -31,9 +36,13 @@ public class StorageTests : GameTest
 		Assert.Equal(1, board.GetRankWithScore(25));
 		Assert.Equal(-1, board.GetRankWithScore(10));
 		board.DeleteRecordById(0);
-		board.SaveDataToFile();
+		Assert.Equal(2, board.GetRankWithScore(1));
+		Assert.Equal(10UL, board.GetScoreByIndex(1));
+		Assert.Equal(0UL, board.GetScoreByIndex(2));
+		Assert.Equal(0UL, board.GetScoreByIndex(-1));
+		board.SaveDataToFile("other.leader");
 
-		Assert.Equal(new ulong[] { 20, 10 }, new SyvolinLocalLeaderboard("board.leader", 3).MyList.Select(r => r.UserScore));
+		Assert.Equal(new ulong[] { 20, 10 }, new SyvolinLocalLeaderboard("other.leader", 3).MyList.Select(r => r.UserScore));
 	}
 
 	[Fact]
