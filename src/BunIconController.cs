@@ -44,7 +44,7 @@ public class BunIconController : MonoBehaviour {
 			{
 				// The label child is looked up lazily on the first assignment, so the count can be
 				// set before Start runs.
-				GameObject gameLabel = (GameObject)gameObject.transform.Find("LabelNumber").gameObject;
+				GameObject gameLabel = gameObject.transform.Find("LabelNumber").gameObject;
 				if(null != gameLabel)
 				{
 					labelNumber = gameLabel.GetComponent<UILabel>();
@@ -112,7 +112,7 @@ public class BunIconController : MonoBehaviour {
 	{
         if(null == spriteFace)
 		{
-            spriteFace = (UISprite)gameObject.transform.Find("SpriteFace").GetComponent<UISprite>();
+            spriteFace = gameObject.transform.Find("SpriteFace").GetComponent<UISprite>();
 		}
 		bunType = t;
 		if(imageType == 0)
@@ -164,7 +164,7 @@ public class BunIconController : MonoBehaviour {
 	{     
 		if (null == spriteExpr)
         {
-            spriteExpr = (UISprite)gameObject.transform.Find("SpriteExp").GetComponent<UISprite>();
+            spriteExpr = gameObject.transform.Find("SpriteExp").GetComponent<UISprite>();
 		}
         // Type 3 gives "expression-D-0".
         spriteExpr.spriteName = "expression-" + (char)('A' + t) + "-0";

@@ -53,7 +53,7 @@ public class BunLabelBarController : MonoBehaviour {
 
 	public GameObject GetIconLabelGameObjectWithIndex(int idx)
 	{
-		GameObject result = (GameObject)gameObject.transform.Find("BunIcon_"+idx).gameObject;
+		GameObject result = gameObject.transform.Find("BunIcon_"+idx).gameObject;
 		return result;
 	}
 
@@ -115,7 +115,7 @@ public class BunLabelBarController : MonoBehaviour {
 		Debug.Log("P1:"+tempPos1.ToString()+",P2:"+tempPos2.ToString());
 		// The instantiated copy replaces the prefab reference, so a later call clones the shown
 		// hint rather than the asset.
-		guidTipPrefab =  (GameObject)GameObject.Instantiate((Object)guidTipPrefab,startPos,Quaternion.identity);
+		guidTipPrefab =  (GameObject)GameObject.Instantiate(guidTipPrefab,startPos,Quaternion.identity);
 		guidTipPrefab.transform.parent = gameObject.transform.parent;
 		guidTipPrefab.GetComponent<UISprite>().pivot = UISprite.Pivot.Bottom;
 		// Near the right edge the hint anchors at its bottom right so it grows leftward; near the
@@ -133,7 +133,7 @@ public class BunLabelBarController : MonoBehaviour {
 		guidTipPrefab.gameObject.transform.localScale  = new Vector3(368.2f,210.7f,1);
 		guidTipPrefab.SetActive(true);
 		//finger
-		fingerPrefab =  (GameObject)GameObject.Instantiate((Object)fingerPrefab,startPos,Quaternion.identity);
+		fingerPrefab =  (GameObject)GameObject.Instantiate(fingerPrefab,startPos,Quaternion.identity);
 		fingerPrefab.transform.parent = gameObject.transform.parent.parent;
 		fingerPrefab.transform.localPosition = new Vector3(tempPos1.x-gameObject.transform.parent.parent.position.x-10,tempPos1.y+10,tempPos1.z);
 		fingerPrefab.transform.localRotation = new Quaternion(0,0,0,0); 
@@ -141,7 +141,7 @@ public class BunLabelBarController : MonoBehaviour {
 		fingerPrefab.SetActive(true);
 		// A tiny copy of the finger marks the target piece and serves as the finger's move
 		// destination.
-		GameObject tempGo = (GameObject)GameObject.Instantiate((Object)fingerPrefab,startPos,Quaternion.identity);
+		GameObject tempGo = (GameObject)GameObject.Instantiate(fingerPrefab,startPos,Quaternion.identity);
 		tempGo.transform.parent = gameObject.transform.parent.parent;
 		tempGo.transform.localPosition = new Vector3(tempPos2.x-gameObject.transform.parent.parent.position.x-10,tempPos2.y+10,tempPos2.z);
 		tempGo.transform.localRotation = new Quaternion(0,0,0,0); 
@@ -211,7 +211,7 @@ public class BunLabelBarController : MonoBehaviour {
 	public void SetLableNumber(int n,int idx)
 	{
 		// Icons are found by child name, so idx must match a "BunIcon_" child.
-		GameObject gameLabel = (GameObject)gameObject.transform.Find("BunIcon_"+idx).gameObject;
+		GameObject gameLabel = gameObject.transform.Find("BunIcon_"+idx).gameObject;
 		if(null != gameLabel)
 		{
 			BunIconController tempBun = gameLabel.GetComponent<BunIconController>();

@@ -26,19 +26,19 @@ public sealed class SyvolinHelper
 	{
 		var deviceHeight	= Screen.height;
 		var deviceWidth		= Screen.width;
-		var deviceRatio		= (float)deviceHeight / (float)deviceWidth;
+		var deviceRatio		= (float)deviceHeight / deviceWidth;
 		
 		// Ratio is height over width, so this assumes portrait; a landscape screen gives a value
 		// below 1 and falls through to AR_Unknown.
-		if (deviceRatio >  (float)1.77 && deviceRatio <  (float)1.80) return ScreenAspectRatio.AR_16_9_854x480_960x540_1280x720_1920x1080_1024x576;
+		if (deviceRatio >  1.77f && deviceRatio <  1.80f) return ScreenAspectRatio.AR_16_9_854x480_960x540_1280x720_1920x1080_1024x576;
 		// Ranges are checked in order; the 5:3 range (1.60 to 1.70) overlaps 16:10 below 1.65, so
 		// ratios there return AR_16_10_1920x1200, e.g. 800x480 gives 1.667 and reaches AR_5_3.
-		if (deviceRatio >  (float)1.69 && deviceRatio <  (float)1.76) return ScreenAspectRatio.AR_16_9_1024x600;
-		if (deviceRatio >  (float)1.55 && deviceRatio <  (float)1.65) return ScreenAspectRatio.AR_16_10_1920x1200;
-		if (deviceRatio >= (float)1.45 && deviceRatio <  (float)1.55) return ScreenAspectRatio.AR_3_2_480x320_960x640;
-		if (deviceRatio >= (float)1.31 && deviceRatio <  (float)1.40) return ScreenAspectRatio.AR_4_3_640x480_1024x768;
-		if (deviceRatio >= (float)1.24 && deviceRatio <  (float)1.29) return ScreenAspectRatio.AR_5_4_1280x1024;
-		if (deviceRatio >= (float)1.60 && deviceRatio <  (float)1.70) return ScreenAspectRatio.AR_5_3_800x480;
+		if (deviceRatio >  1.69f && deviceRatio <  1.76f) return ScreenAspectRatio.AR_16_9_1024x600;
+		if (deviceRatio >  1.55f && deviceRatio <  1.65f) return ScreenAspectRatio.AR_16_10_1920x1200;
+		if (deviceRatio >= 1.45f && deviceRatio <  1.55f) return ScreenAspectRatio.AR_3_2_480x320_960x640;
+		if (deviceRatio >= 1.31f && deviceRatio <  1.40f) return ScreenAspectRatio.AR_4_3_640x480_1024x768;
+		if (deviceRatio >= 1.24f && deviceRatio <  1.29f) return ScreenAspectRatio.AR_5_4_1280x1024;
+		if (deviceRatio >= 1.60f && deviceRatio <  1.70f) return ScreenAspectRatio.AR_5_3_800x480;
 		
 		return ScreenAspectRatio.AR_Unknown;
 	}

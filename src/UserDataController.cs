@@ -229,7 +229,7 @@ public class UserDataController : MonoBehaviour {
         }
 
         // The bar's denominator is the currentLevel * unit that levelSave levels up against.
-        float sliderValue = (float)currentExp / (float)(currentLevel * Const.LEVEL_EXPRIENCE_UNIT);
+        float sliderValue = (float)currentExp / (currentLevel * Const.LEVEL_EXPRIENCE_UNIT);
         sliderExp.sliderValue = sliderValue;
     }
 
