@@ -71,7 +71,6 @@ public class BunLabelBarController : MonoBehaviour {
 		{
 			myAnchor = gameObject.transform.parent.GetComponent<UIAnchor>();
 		}
-		Vector3 tempWorld = myAnchor.uiCamera.ScreenToWorldPoint(new Vector3(pos.x,pos.y,830));
 		labelScore.transform.parent = gameObject.transform.parent;
 		// The label starts 80 units below pos, and the move later lifts it 150 units, ending 70
 		// above pos.
@@ -86,8 +85,6 @@ public class BunLabelBarController : MonoBehaviour {
 		// The punch and the move each take 0.6 s, and the move waits 0.6 s, so it starts as the
 		// punch ends; the 1.4 s hide leaves 0.2 s after both.
 		iTweenExtensions.PunchScale(labelScore,new Vector3(32,32,1),0.6f,0);
-		GameObject scoreLabel = UserDataController.Instance.LabelScoreNumber.gameObject;
-		Vector3 scoreLabelPos = scoreLabel.transform.position;
 		iTweenExtensions.MoveTo(labelScore,new Vector3(pos.x,pos.y-80+150,831),0.6f,0.6f,EaseType.easeInQuart);
 		StartCoroutine(HideOneLabel(labelScore.gameObject,1.4f));
 	}

@@ -170,7 +170,6 @@ public class LevelManager : MonoBehaviour {
 		coinBar = new GuiView(coinBarBackground.width * realScale * 0.75f, coinBarBackground.height * realScale * 0.65f);
 		coinBar.Bacground = coinBarBackground;
 		coinBar.ReDraw(0f, 0f);
-		CoinDbo coinDbo = new CoinDbo();
 		// Only the coin bar is centred by CreateCoinBar; the x passed here has no effect.
 		totalCoinBar = CreateCoinBar(0f, 0f - Screen.height * 0.005f, totalCoin);
 		
@@ -291,7 +290,6 @@ public class LevelManager : MonoBehaviour {
 	 * ButtonClick Handle
 	 ***************************/
 	public void OnButtonClickHandle(GuiButton v, string tag) {
-		CoinDbo coinDbo = new CoinDbo();
 		// A null or blank tag is ignored, so a button with no tag never triggers an action.
 		if (tag == null || tag.Trim().Equals(string.Empty)) {
 			return ;
@@ -581,7 +579,7 @@ public class LevelManager : MonoBehaviour {
 		
 		startSubLevelLeft = subLevelButtonWidth * 0.25f;
 		currentSubLevelLeft = startSubLevelLeft;
-		nextSubLevelLeft = currentSubLevelLeft; ;
+		nextSubLevelLeft = currentSubLevelLeft;
 		currentSubLevelPage = 0;
 		// The starting page is curLevel divided by 20, e.g. level 45 gives page 2, applied as a
 		// jump from page 0.

@@ -53,10 +53,9 @@ public class LevelsData
 			// model-major, so an item's index is model * 180 + level.
 			for(int i = 0; i < 3; i++)
 			{
-				ulong score = 0;
 				for(int j = 0; j < 180; j++)
 				{
-					AddNewItem(i, j, score, 0);
+					AddNewItem(i, j, 0, 0);
 				}
 			}
 			SaveDataToFile();

@@ -463,8 +463,6 @@ public class SpriteBun : MonoBehaviour
 
     private void ExchangeWithPosition(float time, SpriteBun me, SpriteBun target, bool isSuccess)
     {
-        Vector3 from = me.transform.position;
-        Vector3 to = target.transform.position;
         Vector3[] paths = null;
         if (isSuccess)
         {
@@ -702,7 +700,6 @@ public class SpriteBun : MonoBehaviour
     {
         Vector3 from = transform.position;
         Vector3 to = TargetBun.transform.position;
-        Vector3 mid = (from + to) / 2;
         // halfForm lies a quarter of the way toward the target. From (0,0) to (4,0), the path is
         // (0,0), (0.5,0), (1,0), and ping-pong repeats it until StopTip.
         Vector3 halfForm = (from + (from + to) / 2) / 2;

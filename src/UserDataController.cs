@@ -205,10 +205,8 @@ public class UserDataController : MonoBehaviour {
     {
         ulong currentLevel = 1;
         ulong currentExp = 0;
-        string recordFileName = Const.KEY_LEVEL;
-        string recordFileName2 = Const.KEY_SCORE_REMIAN;
-        string levelInMem = PlayerPrefs.GetString(recordFileName);
-        string expInMem = PlayerPrefs.GetString(recordFileName2);
+        string levelInMem = PlayerPrefs.GetString(Const.KEY_LEVEL);
+        string expInMem = PlayerPrefs.GetString(Const.KEY_SCORE_REMIAN);
         if (null != levelInMem && !levelInMem.Equals( string.Empty))
         {
             try
