@@ -680,9 +680,9 @@ public class GameLevelController : MonoBehaviour
             // Random.Range with ints excludes the upper bound. Drawing without replacement from
             // the five fruits getFriut returns makes typeList a shuffle of those same five. A
             // source list with fewer than five entries would index out of range.
-            int bunCount = UnityEngine.Random.Range(0, lType.Count);
-            typeList.Add(lType[bunCount]);
-            lType.RemoveAt(bunCount);
+            int index = UnityEngine.Random.Range(0, lType.Count);
+            typeList.Add(lType[index]);
+            lType.RemoveAt(index);
         }
     }
     void OnOpenGPlus()
@@ -700,16 +700,16 @@ public class GameLevelController : MonoBehaviour
     {
         List<BunType> bunlist = new List<BunType>();
         bunlist.Clear();
-        int bunCount = UnityEngine.Random.Range(0, Const.Fruits1.Count);
-        bunlist.Add(Const.Fruits1[bunCount]);
-        bunCount = UnityEngine.Random.Range(0, Const.Fruits2.Count);
-        bunlist.Add(Const.Fruits2[bunCount]);
-        bunCount = UnityEngine.Random.Range(0, Const.Fruits3.Count);
-        bunlist.Add(Const.Fruits3[bunCount]);
-        bunCount = UnityEngine.Random.Range(0, Const.Fruits4.Count);
-        bunlist.Add(Const.Fruits4[bunCount]);
-        bunCount = UnityEngine.Random.Range(0, Const.Fruits5.Count);
-        bunlist.Add(Const.Fruits5[bunCount]);
+        int index = UnityEngine.Random.Range(0, Const.Fruits1.Count);
+        bunlist.Add(Const.Fruits1[index]);
+        index = UnityEngine.Random.Range(0, Const.Fruits2.Count);
+        bunlist.Add(Const.Fruits2[index]);
+        index = UnityEngine.Random.Range(0, Const.Fruits3.Count);
+        bunlist.Add(Const.Fruits3[index]);
+        index = UnityEngine.Random.Range(0, Const.Fruits4.Count);
+        bunlist.Add(Const.Fruits4[index]);
+        index = UnityEngine.Random.Range(0, Const.Fruits5.Count);
+        bunlist.Add(Const.Fruits5[index]);
         return bunlist;
     }
 }

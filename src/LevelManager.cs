@@ -72,7 +72,7 @@ public class LevelManager : MonoBehaviour {
 	private float touchBeginX;
 	private float touchEndX;
 	public static List<int> tmpUnlockedSubLevel = new List<int>();
-	public static int totalStart = 0;
+	public static int totalStars = 0;
 	//----------------------------------------------------------------
 	private string TAG_SHOP_SURE = "sure";
 	private string TAG_SHOP_BMOBA = "bmob_a";
@@ -547,11 +547,11 @@ public class LevelManager : MonoBehaviour {
 			string[] stars = starNumbersString.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 			// starNumbers is rebuilt from storage, one entry per sub-level index.
 			starNumbers.Clear();
-			totalStart = 0;
+			totalStars = 0;
 			for (int i = 0; i < stars.Length; i++) {
 				int num = int.Parse(stars[i]);
 				starNumbers.Add(num);
-				totalStart += num;
+				totalStars += num;
 			}
 		}
 		
@@ -653,7 +653,7 @@ public class LevelManager : MonoBehaviour {
 	/// <summary>
 	/// Comparison uses t.Equals, so t must not be null.
 	/// </summary>
-	private bool Contanst<T>(T[] ts, T t) {
+	private bool Contains<T>(T[] ts, T t) {
 		foreach (T te in ts) {
 			if (t.Equals(te)) {
 				return true;
@@ -840,7 +840,7 @@ public class LevelManager : MonoBehaviour {
 		bigStarRect.width = Screen.width * 0.175f;
 		bigStarRect.height = Screen.width * 0.165f;
 		bigStarRect.y = backRect.y + backRect.height - bigStarRect.height - Screen.height * 0.006f;
-		int total = totalStart;
+		int total = totalStars;
 		int perFirst = total % 100 % 10;
 		int perSecond = Mathf.FloorToInt(total / 10) % 10;
 		int perThird = Mathf.FloorToInt(total / 100);

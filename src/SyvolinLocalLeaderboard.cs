@@ -280,11 +280,11 @@ public class IComparerItemRecord : IComparer<LeaderboardItemRecord>
         try
         {
             Debug.Log("MyList c:" + MyList.Count);
-            string ttest = SerializeObject(MyList);
-            Debug.Log("Save:" + ttest);
+            string xmlText = SerializeObject(MyList);
+            Debug.Log("Save:" + xmlText);
             // Writes by short file name, while the existence check uses the full path under
             // persistentDataPath.
-            EasySave.saveString(ttest, shortFileName);
+            EasySave.saveString(xmlText, shortFileName);
         }
         catch (Exception e)
         {
@@ -297,10 +297,10 @@ public class IComparerItemRecord : IComparer<LeaderboardItemRecord>
     //将数据加载到 列表类 中
 	private bool LoadDataFromFile()
 	{
-        string nstring = EasySave.loadString(shortFileName);//使用Decrypt string
+        string xmlText = EasySave.loadString(shortFileName);//使用Decrypt string
         try
         {
-            MyList = (List<LeaderboardItemRecord>)DeserializeObject(nstring);
+            MyList = (List<LeaderboardItemRecord>)DeserializeObject(xmlText);
         }
         catch (Exception e)//安全起见，所有异常都会导致返回False
         {

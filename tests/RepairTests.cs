@@ -70,7 +70,7 @@ public class RepairTests : GameTest
 		PlayerPrefs.SetString("Star_Number", "3,2,");
 		OpenLevelScreen();
 		OpenLevelScreen();
-		Assert.Equal(5, LevelManager.totalStart);
+		Assert.Equal(5, LevelManager.totalStars);
 	}
 
 	[Fact]
