@@ -171,7 +171,7 @@ public class BunTableController : MonoBehaviour
 	{
 		if (LoadingController.gameStatus.playStatus == PlayStatus.Play) {
 			//if user no actions
-			if (Time.time - lastTouchTime > 5) {
+			if (Time.time - lastTouchTime > Const.MAX_AUTO_TIPTIME) {
 				gameLogic.ShowTipBun ();
 			}
 			

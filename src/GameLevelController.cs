@@ -80,9 +80,7 @@ public class GameLevelController : MonoBehaviour
             return;
         }
         instance = this;
-        // The bound of 7 must match the number of entries in gsItems, or the loop will index past
-        // the array.
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < gsItems.Length; i++)
         {
             // Each cell width is the 640-unit design width minus a border of normalBoardWidth on
             // each side, split across the columns. For 5 columns that is (640 - 10) / 5 = 126, and

@@ -190,7 +190,7 @@ public class LevelManager : MonoBehaviour {
 		chartLayout1 = new GuiLinearLayout(shopBgView.Left + Screen.width * 0.22f, shopTitleView.Bottom + Screen.height * 0.02f);
 		chartLayout1.addView(CreateChartView("cart1", bombIcons[0], bombIcons[0].width * realScale * 0.5f, bombIcons[0].height * realScale * 0.5f));
 		GuiView firstView = chartLayout1.findViewByTag("cart1");
-		shopPrice1 = CreatePriceView(firstView.Right, firstView.Top + Screen.height * 0.02f, 100);
+		shopPrice1 = CreatePriceView(firstView.Right, firstView.Top + Screen.height * 0.02f, BOMB_A_PRICE);
 		addBombButtonA = new GuiButton(addBombIcon.width * realScale * 0.45f, addBombIcon.height * realScale * 0.45f);
 		addBombButtonA.ReDraw(firstView.Right + Screen.width * 0.3f, firstView.Top);
 		addBombButtonA.Bacground = addBombIcon;
@@ -202,7 +202,7 @@ public class LevelManager : MonoBehaviour {
 		chartLayout2 = new GuiLinearLayout(shopBgView.Left + Screen.width * 0.22f, addBombButtonA.Bottom + Screen.height * 0.015f);
 		chartLayout2.addView(CreateChartView("cart2", bombIcons[1], bombIcons[1].width * realScale * 0.5f, bombIcons[1].height * realScale * 0.5f));
 		GuiView secondView = chartLayout2.findViewByTag("cart2");
-		shopPrice2 = CreatePriceView(secondView.Right, secondView.Top + Screen.height * 0.02f, 200);
+		shopPrice2 = CreatePriceView(secondView.Right, secondView.Top + Screen.height * 0.02f, BOMB_B_PRICE);
 		addBombButtonB = new GuiButton(addBombIcon.width * realScale * 0.45f, addBombIcon.height * realScale * 0.45f);
 		addBombButtonB.ReDraw(secondView.Right + Screen.width * 0.3f, secondView.Top);
 		addBombButtonB.Bacground = addBombIcon;
@@ -214,7 +214,7 @@ public class LevelManager : MonoBehaviour {
 		chartLayout3 = new GuiLinearLayout(shopBgView.Left + Screen.width * 0.22f, addBombButtonB.Bottom + Screen.height * 0.015f);
 		chartLayout3.addView(CreateChartView("cart3", bombIcons[2], bombIcons[2].width * realScale * 0.5f, bombIcons[2].height * realScale * 0.5f));
 		GuiView thirdView = chartLayout3.findViewByTag("cart3");
-		shopPrice3 = CreatePriceView(thirdView.Right, thirdView.Top + Screen.height * 0.02f, 300);
+		shopPrice3 = CreatePriceView(thirdView.Right, thirdView.Top + Screen.height * 0.02f, BOMB_C_PRICE);
 		addBombButtonC = new GuiButton(addBombIcon.width * realScale * 0.45f, addBombIcon.height * realScale * 0.45f);
 		addBombButtonC.ReDraw(thirdView.Right + Screen.width * 0.3f, thirdView.Top);
 		addBombButtonC.Bacground = addBombIcon;
@@ -803,7 +803,7 @@ public class LevelManager : MonoBehaviour {
 			Rect pageRect = new Rect();
 			// The pager dots sit under the 5 rows of buttons, one dot 9% of the screen wide per
 			// page, and the current page uses pageIcons[1].
-			pageRect.y = Screen.height * 0.04f + (dY + subLevelButtonWidth) * 5 + dY;
+			pageRect.y = Screen.height * 0.04f + (dY + subLevelButtonWidth) * numberRowPerPage + dY;
 			pageRect.x = Screen.width * 0.105f + Screen.width * 0.09f * p;
 			pageRect.width = Screen.width * 0.09f;
 			pageRect.height = Screen.height * 0.02f;
@@ -818,7 +818,7 @@ public class LevelManager : MonoBehaviour {
 		backRect.width = Screen.height * 0.1f;
 		backRect.height = backRect.width;
 		backRect.x = startSubLevelLeft;
-		backRect.y = Screen.height * 0.04f + (dY + subLevelButtonWidth) * 5 + dY + Screen.height * 0.03f;
+		backRect.y = Screen.height * 0.04f + (dY + subLevelButtonWidth) * numberRowPerPage + dY + Screen.height * 0.03f;
 		GUI.DrawTexture(backRect, BackButton);
 		// RepeatButton reports true every frame while held. isBackGame keeps the sound from
 		// repeating, and GotoMain loads the menu after 0.3 s.
