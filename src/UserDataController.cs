@@ -338,7 +338,7 @@ public class UserDataController : MonoBehaviour {
         levelsData.SaveDataToFile(string.Empty);
 
         levelsData.GetDataItem(gameLevel);
-        SaveStarData();
+        SaveStarData(levelsData);
     }
 
     /// <summary>
@@ -349,6 +349,11 @@ public class UserDataController : MonoBehaviour {
     {
         LevelsData levelsData = new LevelsData(Const.FILE_LEVEL_DATA);
         levelsData.InitLevelData();
+        SaveStarData(levelsData);
+    }
+
+    private void SaveStarData(LevelsData levelsData)
+    {
         string stars = string.Empty;
         int unlocked = 1;
         for (int i = 0; i < LevelManager.maxSubLevels[0]; i++)
