@@ -977,11 +977,11 @@ public class LevelManager : MonoBehaviour {
 	
 	//======================================
 	public void GetIntegral(string integral) {
-		// The amount must be a decimal integer string, otherwise int.Parse throws. The stored
-		// total is updated first and then read back, so the display shows the stored value.
+		// The amount must be a decimal integer string, otherwise int.Parse throws. It is added
+		// to the stored total and to the shop's working total, so bombs already chosen stay paid for.
 		PlayerPrefs.SetInt(Const.KEY_TOTAL_COIN, 
 				PlayerPrefs.GetInt(Const.KEY_TOTAL_COIN, 0) + int.Parse(integral));
-		totalCoin = PlayerPrefs.GetInt(Const.KEY_TOTAL_COIN, 0);
+		totalCoin += int.Parse(integral);
 		// Both coin displays are rebuilt so the bar and the shop total show the new amount.
 		totalCoinBar = CreateCoinBar(0f, 0f - Screen.height * 0.005f, totalCoin);
 		shopCoinTotal = CreatePriceViews(shopBgView.Left + Screen.width * 0.22f, 

@@ -76,10 +76,14 @@ public class StartTests : GameTest
 	{
 		PlayerPrefs.SetInt(Const.KEY_TOTAL_COIN, 500);
 		OpenLevelScreen();
-		TapLevel(0, 1, 3, 0);
+		TapLevel(0, 1, 3);
+		// Coins from the free-coins wall leave the bombs already chosen paid for.
+		Send("LevelManager", "GetIntegral", "30");
+		Engine.Frame();
+		ClickShopButton(0);
 		WaitForBoard();
 		Assert.Equal(0, LoadingController.gameStatus.currentLevel);
-		Assert.Equal(100, PlayerPrefs.GetInt(Const.KEY_TOTAL_COIN, 0));
+		Assert.Equal(500 - 100 - 300 + 30, PlayerPrefs.GetInt(Const.KEY_TOTAL_COIN, 0));
 		SpriteBun[] buns = BunTableController.Instance.gameLogic.BunGrid.Cast<SpriteBun>().Where(b => b != null).ToArray();
 		Assert.Single(buns, b => b.Type == BunType.BombCross);
 		Assert.Single(buns, b => b.Type == BunType.Bomb3H3V);

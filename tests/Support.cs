@@ -46,10 +46,15 @@ public abstract class GameTest
 		float y = Screen.height * 0.06f + (LevelManager.dY + w) * (index / 4) + LevelManager.dY + w / 2;
 		Type("click " + x + " " + (Screen.height - y));
 		Engine.Frame();
-		foreach (int b in shopButtons) {
-			ClickGui(GUI.calls.SkipWhile(c => !c.Contains("back_button")).Where(c => c.Contains("trans_button")).ElementAt(b));
-			Engine.Run(0.1f);
-		}
+		foreach (int b in shopButtons)
+			ClickShopButton(b);
+	}
+
+	/// <summary>Clicks a button of the level screen's shop: 0 is "sure", 1 to 3 add bomb A, B or C.</summary>
+	protected static void ClickShopButton(int b)
+	{
+		ClickGui(GUI.calls.SkipWhile(c => !c.Contains("back_button")).Where(c => c.Contains("trans_button")).ElementAt(b));
+		Engine.Run(0.1f);
 	}
 
 	/// <summary>Clicks inside the rectangle of a GUI call of the last frame.</summary>
